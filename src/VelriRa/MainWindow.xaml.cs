@@ -97,18 +97,18 @@ namespace VelriRa
 
         void AddHotKeys()
         {
-            RoutedCommand hotKeyCommandStrgAltF = new RoutedCommand();
-            RoutedCommand hotKeyCommandStrgAltG = new RoutedCommand();
+            RoutedCommand hotKeyCommandAltA = new RoutedCommand();
+            RoutedCommand hotKeyCommandAltG = new RoutedCommand();
             try
             {
               
-                hotKeyCommandStrgAltF.InputGestures.Add(new KeyGesture(Key.A, ModifierKeys.Alt));
-                this.CommandBindings.Add(new CommandBinding(hotKeyCommandStrgAltF, My_first_event_handler));
+                hotKeyCommandAltA.InputGestures.Add(new KeyGesture(Key.A, ModifierKeys.Alt));
+                this.CommandBindings.Add(new CommandBinding(hotKeyCommandAltA, HotKeyAltA_Executed));
             
            
               
-                hotKeyCommandStrgAltG.InputGestures.Add(new KeyGesture(Key.G, ModifierKeys.Alt));
-                this.CommandBindings.Add(new CommandBinding(hotKeyCommandStrgAltG, My_second_event_handler));
+                hotKeyCommandAltG.InputGestures.Add(new KeyGesture(Key.G, ModifierKeys.Alt));
+                this.CommandBindings.Add(new CommandBinding(hotKeyCommandAltG, HotKeyAltG_Executed));
             
             }
 
@@ -301,7 +301,7 @@ namespace VelriRa
             } 
         }
 
-        private void My_first_event_handler(object sender, ExecutedRoutedEventArgs e)
+        private void HotKeyAltA_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             AddHotKeys();
             if (this.Topmost)
@@ -324,7 +324,7 @@ namespace VelriRa
 
         }
 
-        private void My_second_event_handler(object sender, RoutedEventArgs e)
+        private void HotKeyAltG_Executed(object sender, RoutedEventArgs e)
         {
             if (this.Topmost)
 
