@@ -58,7 +58,7 @@ namespace VelriRa
         public bool IDValid(string id)
         {
             
-            string textid = NumberCorrection(id.ToString());
+            string textid = NumberCorrection(id);
             char[] carray = textid.ToCharArray();
             List<int> numList = new List<int>();
             int validiationSum = 0;
@@ -189,7 +189,7 @@ namespace VelriRa
                     textBoxID.Background = Brushes.Red;
                     textBlock.Text = "*Invalid entry";
                 }
-                else if ((long.Parse(numtest.Length.ToString())) > 10)
+                else if (numtest.Length > 10)
                 {
                     textBoxID.Background = Brushes.Red;
                     textBlock.Text = "*Invalid entry";
@@ -225,10 +225,8 @@ namespace VelriRa
         private void TextBoxID_SelectionChanged(object sender, RoutedEventArgs e)
         {
 
-            string numtest = new string(textBoxID.Text.Where(char.IsDigit).ToArray());
+            string textid = new string(textBoxID.Text.Where(char.IsDigit).ToArray());
 
-
-            string textid = numtest;
          
 
             for (int i = 3; i < textid.Length; i += 3)
@@ -267,7 +265,7 @@ namespace VelriRa
             {
                 try
                 {
-                    if (IDValid((textid).Remove(11, 1)) == true)
+                    if (IDValid(textid.Remove(11, 1)))
                     {
 
                         textBoxID.Text = textid.Remove(11, 1);
@@ -276,7 +274,7 @@ namespace VelriRa
                         textBlock.Text = "";
 
                     }
-                    else if (IDValid(textBoxID.Text = (textid).Remove(11, 1)) == true)
+                    else if (IDValid(textBoxID.Text = textid.Remove(11, 1)))
                     {
 
                     }
@@ -286,7 +284,7 @@ namespace VelriRa
 
 
 
-                        textBoxID.Text = (textid).Remove(11, 1);
+                        textBoxID.Text = textid.Remove(11, 1);
                         textBoxID.Background = Brushes.Red;
                         textBlock.Text = "*Invalid entry";
 
@@ -307,7 +305,7 @@ namespace VelriRa
             if (this.Topmost)
 
             {
-                (this.FindName("checkBox") as CheckBox).IsChecked = false;
+                checkBox.IsChecked = false;
 
                 this.Topmost = false;
 
@@ -315,7 +313,7 @@ namespace VelriRa
             else
             {
 
-                (this.FindName("checkBox") as CheckBox).IsChecked = true;
+                checkBox.IsChecked = true;
                 this.Topmost = true;
 
             }
@@ -329,7 +327,7 @@ namespace VelriRa
             if (this.Topmost)
 
             {
-                (this.FindName("checkBox") as CheckBox).IsChecked = false;
+                checkBox.IsChecked = false;
 
 
                 this.Topmost = false;
@@ -337,7 +335,7 @@ namespace VelriRa
             }
             else
             {
-                (this.FindName("checkBox") as CheckBox).IsChecked = true;
+                checkBox.IsChecked = true;
 
                 this.Topmost = true;
 
