@@ -61,7 +61,7 @@ namespace VelriRa
             string textid = NumberCorrection(id);
             char[] carray = textid.ToCharArray();
             List<int> numList = new List<int>();
-            int validiationSum = 0;
+            int validationSum = 0;
           
 
             for (int i = 0; i < carray.Length; i++)
@@ -75,9 +75,9 @@ namespace VelriRa
 
             if (numList.Count == 10)
             {
-                validiationSum = numList[0] * 10 + numList[1] * 9 + numList[2] * 8 + numList[3] * 7 + numList[4] * 6 + numList[5] * 5 + numList[6] * 4 + numList[7] * 3 + numList[8] * 2;
+                validationSum = numList[0] * 10 + numList[1] * 9 + numList[2] * 8 + numList[3] * 7 + numList[4] * 6 + numList[5] * 5 + numList[6] * 4 + numList[7] * 3 + numList[8] * 2;
 
-                if ((11 - validiationSum % 11) % 11 == numList[9])
+                if ((11 - validationSum % 11) % 11 == numList[9])
                 {
                     
                     return true;
@@ -137,11 +137,11 @@ namespace VelriRa
                 string appYear = datePicker.Text.Substring(6, 4);
                 string appMonth = datePicker.Text.Substring(3, 2);
                 string appDate = datePicker.Text.Substring(0, 2);
-                string datePickerText = appYear + "-" + appMonth + "-" + appDate;
+                string birthdate = appYear + "-" + appMonth + "-" + appDate;
                
                     ID = textBoxID.Text;
                     ID = ID.Replace(" ", "");
-                    uriCommand = "qxauth://" + appCode + "/?identifier=NHS Number|" + Uri.EscapeDataString(ID) + "&birthdate=" + datePickerText;
+                    uriCommand = "qxauth://" + appCode + "/?identifier=NHS Number|" + Uri.EscapeDataString(ID) + "&birthdate=" + birthdate;
                     Process.Start(uriCommand);
              
            
@@ -169,7 +169,7 @@ namespace VelriRa
         {
             if (e.Key == Key.Return)
             {
-                string numtest = new string(textBoxID.Text.Where(char.IsDigit).ToArray());
+                string digits = new string(textBoxID.Text.Where(char.IsDigit).ToArray());
 
                 if (string.IsNullOrWhiteSpace(textBoxID.Text))
                 {
@@ -189,7 +189,7 @@ namespace VelriRa
                     textBoxID.Background = Brushes.Red;
                     textBlock.Text = "*Invalid entry";
                 }
-                else if (numtest.Length > 10)
+                else if (digits.Length > 10)
                 {
                     textBoxID.Background = Brushes.Red;
                     textBlock.Text = "*Invalid entry";
